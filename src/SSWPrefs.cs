@@ -1,0 +1,111 @@
+using UnityEngine;
+
+/// <summary>
+/// Static wrapper over PlayerPrefs that stores every key as "&lt;appid&gt;_&lt;key&gt;", so apps
+/// sharing the device store stay apart. With appid "10000", key "score" is stored as "10000_score".
+/// </summary>
+public class SSWPrefs {
+
+	private static bool hasInited = false;
+
+	public static string sswAppid = "10000";
+	
+	/// <summary>
+	/// Must run before any other call. Until then, every method logs an error and does nothing.
+	/// </summary>
+	public static void Init(string sswAppid){
+		SSWPrefs.sswAppid = sswAppid;
+		hasInited = true;
+	}
+	
+	/// <summary>
+	/// Logs on each call made before Init, not just the first.
+	/// </summary>
+	private static bool checkInit(){
+		if(!hasInited)
+			Debug.LogError("请先初始化随身玩id,在使用SSWPrefs之前先调用SSWPrefs.Init(\"sswappid\")");
+		return hasInited;
+	}
+
+	public static void SetInt(string key,int value){
+		if(!checkInit())
+			return;
+		PlayerPrefs.SetInt(sswAppid + "_" + key,value);
+	}
+
+	public static void SetFloat(string key,float value){
+		if(!checkInit())
+			return;
+		PlayerPrefs.SetFloat(sswAppid + "_" + key,value);
+	}
+
+	public static void SetString(string key,string value){
+		if(!checkInit())
+			return;
+		PlayerPrefs.SetString(sswAppid + "_" + key,value);
+	}
+
+	/// <summary>
+	/// Before Init this returns 0, not defaultValue.
+	/// </summary>
+	public static int GetInt(string key,int defaultValue){
+		if(!checkInit())
+			return 0;
+		return PlayerPrefs.GetInt(sswAppid + "_" + key,defaultValue);
+	}
+
+	public static int GetInt(string key){
+		if(!checkInit())
+			return 0;
+		return PlayerPrefs.GetInt(sswAppid + "_" + key);
+	}
+	
+	public static float GetFloat(string key,float defaultValue){
+		if(!checkInit())
+			return 0f;
+		return PlayerPrefs.GetFloat(sswAppid + "_" + key,defaultValue);
+	}
+
+	public static float GetFloat(string key){
+		if(!checkInit())
+			return 0f;
+		return PlayerPrefs.GetFloat(sswAppid + "_" + key);
+	}
+
+	/// <summary>
+	/// Before Init this returns an empty string, not defaultValue.
+	/// </summary>
+	public static string GetString(string key,string defaultValue){
+		if(!checkInit())
+			return string.Empty;
+		return PlayerPrefs.GetString(sswAppid + "_" + key,defaultValue);
+	}
+
+	public static string getString(string key){
+		if(!checkInit())
+			return string.Empty;
+		return PlayerPrefs.GetString(sswAppid + "_" + key);
+	}
+
+	public static void DeleteKey(string key){
+		if(!checkInit())
+			return;
+		PlayerPrefs.DeleteKey(sswAppid + "_" + key);
+	}
+
+	/// <summary>
+	/// Clears every PlayerPrefs key, including keys without this app's prefix.
+	/// </summary>
+	public static void DeleteAll(){
+		if(!checkInit())
+			return;
+		PlayerPrefs.DeleteAll();
+	}
+
+	public static void Save(){
+		if(!checkInit())
+			return;
+		PlayerPrefs.Save();
+	}
+	
+}

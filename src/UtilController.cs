@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no state or behavior of its own.
+/// </summary>
+public class UtilController  {
+
+	public UtilController()	{}
+	
+}
