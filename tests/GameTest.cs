@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test boots the game afresh through the Player's scenes and prefabs, with prefs in memory,
+/// and drives it with the Player's typed commands.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Commands.Output = line => EngineHost.LogLines.Add(line);
+        EngineHost.LogSink = null;
+        GameSetup.Boot(null, 7);
+    }
+
+    /// <summary>No script threw while the test ran.</summary>
+    public virtual void Dispose()
+    {
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    protected static void Do(params string[] commands)
+    {
+        foreach (string c in commands) Commands.Run(c);
+    }
+
+    protected static void Wait(float seconds) { EngineHost.Run(seconds); }
+
+    protected static GameObject Obj(string name) { return Commands.Find(name); }
+
+    protected static string Text(string name)
+    {
+        GameObject go = Commands.Find(name);
+        return go == null ? null : go.GetComponent<tk2dTextMesh>().text;
+    }
+
+    protected static bool Logged(string text) { return EngineHost.LogLines.Exists(l => l.Contains(text)); }
+
+    /// <summary>From the loading screen to the title.</summary>
+    protected static void ToTitle() { Wait(2.5f); }
+
+    /// <summary>From the loading screen to the level picker.</summary>
+    protected static void ToPicker()
+    {
+        ToTitle();
+        Do("tap StartButton");
+        Wait(1.5f);
+    }
+}
