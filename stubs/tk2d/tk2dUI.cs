@@ -28,11 +28,12 @@ public class tk2dUIItem : MonoBehaviour
         }
     }
 
-    /// <summary>Presses and releases the item: down, then up and click events. False if it can't be pressed.</summary>
+    /// <summary>Presses and releases the item: down, then up and click events (unless the press disabled it). False if it can't be pressed.</summary>
     public bool SimulateClick()
     {
         if (!SimulatePress()) return false;
-        return SimulateRelease();
+        SimulateRelease();
+        return true;
     }
 
     /// <summary>Puts a finger on the item: the down events. False if it can't be pressed.</summary>
