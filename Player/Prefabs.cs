@@ -64,10 +64,10 @@ public static partial class Prefabs
                 s.SoundButtonSprite = s.SoundButton.GetComponent<tk2dSprite>();
             });
 
-            GameObject board = Sprite("board", root, 0, 2.5f, -0.01f);
+            GameObject board = Sprite("board", root, 0, -0.24f, -0.01f);
             GameObject title = Sprite("title", root, 0, 5, -0.02f);
             Named(title.GetComponent<tk2dSprite>(), "menu_title1");
-            GameObject waves = Sprite("waves", root, 0, -0.5f, -0.01f);
+            GameObject waves = Sprite("waves", root, 0, -1.2f, -0.01f);
             waves.AddComponent<Animation>();
             Script<titleController>(title, pre: t => { t.board = board.transform; t.waves = waves.transform; t.punchPos = new Vector3(0, -0.1f, 0); });
             Script<wavesController>(waves, pre: w => { w.title = title.transform; w.board = board.transform; });

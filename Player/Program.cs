@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: plays Unity's part for the game. Boots scene 0 (Loading), then runs the typed
-/// commands from standard input (see README). Usage: Player [--prefs FILE]
+/// commands from standard input (see README). Usage: Player [--prefs FILE] [--time-proxy URL]
 /// </summary>
 public static class Program
 {
@@ -14,6 +14,10 @@ public static class Program
         string prefs = "player.prefs.json";
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--prefs") prefs = args[i + 1];
+            else if (args[i] == "--time-proxy") EngineHost.WwwProxy = args[i + 1];
+        // WWW goes through the web time page's replacement (stubs/TimePage) unless another loopback proxy is named.
+        if (EngineHost.WwwProxy == null) EngineHost.WwwProxy = new TimePage().Proxy;
+        else if (!new Uri(EngineHost.WwwProxy).IsLoopback) { Console.WriteLine("--time-proxy must be on loopback"); return 1; }
         EngineHost.LogSink = Console.WriteLine;
         GameSetup.Boot(prefs, Environment.TickCount);
         string line;

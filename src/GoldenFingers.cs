@@ -243,6 +243,7 @@ public class GoldenFingers : MonoBehaviour {
 			isTimeController = false;
 
 			isRun = true;
+			GameEventManager.TriggerGameFinish();
 		}
 
 		if( i == 2){

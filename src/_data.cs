@@ -95,6 +95,7 @@ public class _data : MonoBehaviour
         {
             if (GameObject.Find("TitleScenes(Clone)"))
             {
+                updatedayrewardinfo();
                 PlayerPrefs.SetInt("netday", Convert.ToInt32(time_day));
                 GameObject turnTablePre = Instantiate(Resources.Load("TurnTablePrefab") as GameObject) as GameObject;
             }

@@ -77,8 +77,9 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
+        // Floats in Unity 4, so their quotient is the aspect ratio.
+        public float pixelWidth { get { return Screen.width; } }
+        public float pixelHeight { get { return Screen.height; } }
 
         float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
 

@@ -91,6 +91,9 @@ namespace UnityEngine
 
         public static AudioClip CreateClip(string name) { return new AudioClip { name = name }; }
 
+        /// <summary>The clips the source has played with PlayOneShot, in order.</summary>
+        public static IList<AudioClip> OneShots(AudioSource source) { return source.m_OneShots.AsReadOnly(); }
+
         internal static Object LoadResource(string path)
         {
             if (s_Resources.TryGetValue(path, out Object asset)) return asset;

@@ -39,7 +39,7 @@ namespace UnityEngine
             if (w is WaitForSeconds) return Time.time >= m_ResumeTime;
             if (w is Coroutine c) return c.m_Done;
             if (w is AsyncOperation op) return op.isDone;
-            if (w is WWW www) return www.isDone;
+            if (w is WWW www) return www.WaitDone();
             return true;
         }
 

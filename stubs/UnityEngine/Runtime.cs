@@ -227,6 +227,8 @@ namespace UnityEngine
 
         public string url { get { return m_Url; } }
         public bool isDone { get { return m_Task.IsCompleted; } }
+        /// <summary>A coroutine yielding the request resumes with the reply: frames here run faster than real time.</summary>
+        internal bool WaitDone() { return ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(); }
         public string text { get { return m_Task.IsCompletedSuccessfully ? m_Task.Result : ""; } }
 
         public string error
