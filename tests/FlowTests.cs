@@ -11,9 +11,7 @@ public class FlowTests : GameTest
     static void StartFirstLevel()
     {
         Do("tap StartButton");
-        Wait(7.2f);
-        Do("tap StartButton");
-        Wait(1.6f);
+        ThroughDemo();
     }
 
     /// <summary>The balloon whose number is not one of the two that add up to the formula's.</summary>

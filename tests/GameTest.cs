@@ -50,4 +50,40 @@ public abstract class GameTest : IDisposable
         Do("tap StartButton");
         Wait(1.5f);
     }
+
+    /// <summary>From boot to the level's GameStart: the picker on the level, its card, the introduction and demo, ready-go.</summary>
+    protected static void Play(int level)
+    {
+        PlayerPrefs.SetInt("CurrentLevel", level);
+        PlayerPrefsX.SetBool("Level" + level + "Unlock", true);
+        ToPicker();
+        Do("tap StartButton");
+        ThroughDemo();
+    }
+
+    protected static void ThroughDemo()
+    {
+        Wait(7.2f);
+        Do("tap StartButton");
+        Until(() => Obj("readyGo(Clone)") == null);      // ready-go has raised GameStart
+    }
+
+    /// <summary>The lose screen's reason; then its Restart plays the level again.</summary>
+    protected static string Lost(bool restart = true)
+    {
+        Wait(4f);
+        string reason = Text("FailText");
+        if (restart)
+        {
+            Do("tap RestartButton");
+            ThroughDemo();
+        }
+        return reason;
+    }
+
+    protected static void Until(Func<bool> condition, int frames = 1000)
+    {
+        for (int i = 0; i < frames && !condition(); i++) EngineHost.Step();
+        Assert.True(condition());
+    }
 }

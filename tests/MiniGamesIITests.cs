@@ -12,36 +12,6 @@ using Xunit;
 /// </summary>
 public class MiniGamesIITests : GameTest
 {
-    /// <summary>From boot to the level's GameStart: the picker on the level, the introduction and demo, ready-go.</summary>
-    static void Play(int level)
-    {
-        PlayerPrefs.SetInt("CurrentLevel", level);
-        PlayerPrefsX.SetBool("Level" + level + "Unlock", true);
-        ToPicker();
-        Do("tap StartButton");
-        ThroughDemo();
-    }
-
-    static void ThroughDemo()
-    {
-        Wait(7.2f);
-        Do("tap StartButton");
-        Until(() => Obj("readyGo(Clone)") == null);
-    }
-
-    /// <summary>The lose screen's reason; then its Restart plays the level again.</summary>
-    static string Lost(bool restart = true)
-    {
-        Wait(4f);
-        string reason = Text("FailText");
-        if (restart)
-        {
-            Do("tap RestartButton");
-            ThroughDemo();
-        }
-        return reason;
-    }
-
     /// <summary>The win screen with the grade the level table gives the score SaveScore kept.</summary>
     static float Won(int level)
     {
@@ -59,12 +29,6 @@ public class MiniGamesIITests : GameTest
         float[] t = new[] { d.Level_S, d.Level_A, d.Level_B, d.Level_C, d.Level_D, d.Level_E }.Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
         int i = Array.FindIndex(t, x => t[0] > t[1] ? score >= x : score <= x);
         return i < 0 ? "F" : "SABCDE"[i].ToString();
-    }
-
-    static void Until(Func<bool> condition, int frames = 1000)
-    {
-        for (int i = 0; i < frames && !condition(); i++) EngineHost.Step();
-        Assert.True(condition());
     }
 
     static float Number(string name) { return float.Parse(Text(name).TrimStart('+').TrimEnd('%'), CultureInfo.InvariantCulture); }

@@ -10,33 +10,6 @@ using Xunit;
 /// </summary>
 public class MiniGamesITests : GameTest
 {
-    /// <summary>From boot to the level's GameStart: the picker on the level, its card, the introduction and demo.</summary>
-    static void Play(int level)
-    {
-        PlayerPrefs.SetInt("CurrentLevel", level);
-        PlayerPrefsX.SetBool("Level" + level + "Unlock", true);
-        ToPicker();
-        Do("tap StartButton");
-        ThroughDemo();
-    }
-
-    static void ThroughDemo()
-    {
-        Wait(7.2f);
-        Do("tap StartButton");
-        Until(() => Obj("readyGo(Clone)") == null);      // ready-go has raised GameStart
-    }
-
-    /// <summary>The lose screen's reason, then its Restart back into the level.</summary>
-    static string Lost()
-    {
-        Wait(4f);
-        string reason = Text("FailText");
-        Do("tap RestartButton");
-        ThroughDemo();
-        return reason;
-    }
-
     /// <summary>The win screen's grade and the score SaveScore kept.</summary>
     static float Won(int level, string grade)
     {
@@ -44,12 +17,6 @@ public class MiniGamesITests : GameTest
         Assert.NotNull(Obj("OverScene(Clone)"));
         Assert.Equal(grade, DataManager.Instance.CurrentGrade);
         return PlayerPrefs.GetFloat("Level" + level + "Score");
-    }
-
-    static void Until(Func<bool> condition)
-    {
-        for (int i = 0; i < 1000 && !condition(); i++) EngineHost.Step();
-        Assert.True(condition());
     }
 
     static T Game<T>() where T : MonoBehaviour { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
