@@ -44,7 +44,6 @@ namespace UnityEngine
         internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> s_TimedDestroys = new List<KeyValuePair<Object, float>>();
-        static readonly List<KeyValuePair<GameObject, string[]>> s_Messages = new List<KeyValuePair<GameObject, string[]>>();
         static readonly List<string[]> s_NamedMessages = new List<string[]>();
         internal static readonly List<string> s_SceneNames = new List<string>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
@@ -114,7 +113,7 @@ namespace UnityEngine
                 go.m_Destroyed = true;
             }
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
-            s_DestroyQueue.Clear(); s_TimedDestroys.Clear(); s_Messages.Clear(); s_NamedMessages.Clear();
+            s_DestroyQueue.Clear(); s_TimedDestroys.Clear(); s_NamedMessages.Clear();
             s_SceneNames.Clear(); s_Scenes.Clear(); s_Resources.Clear(); s_DataTypes.Clear(); s_AsyncLoads.Clear();
             s_PendingScene = null; s_QuitRequested = false; s_GuiButtons.Clear(); s_GuiClick = null;
             s_Deferred = null; s_AssetDepth = 0; s_FixedTime = 0;
