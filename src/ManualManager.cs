@@ -108,5 +108,6 @@ public class ManualManager : MonoBehaviour {
 
 	void OnApplicationQuit()
 	{
+		PlayerPrefs.SetString("OnApplicationQuit", "OnApplicationQuit:" + DateTime.Now);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +80,22 @@ public abstract class GameTest : IDisposable
             ThroughDemo();
         }
         return reason;
+    }
+
+    /// <summary>A first run on a new prefs file, quit, then the next start on that file.</summary>
+    protected static void QuitAndStartAgain(Action firstRun, Action nextRun)
+    {
+        string file = Path.GetTempFileName();
+        File.Delete(file);
+        try
+        {
+            GameSetup.Boot(file, 7);
+            firstRun();
+            EngineHost.SendApplicationQuit();
+            GameSetup.Boot(file, 7);
+            nextRun();
+        }
+        finally { File.Delete(file); }
     }
 
     protected static void Until(Func<bool> condition, int frames = 1000)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Android;
 using UnityEngine;
@@ -62,18 +61,7 @@ public class ServicesTests : GameTest
     [Fact]
     public void SwitchStatesAreSavedAndAppliedOnTheNextStart()
     {
-        string file = Path.GetTempFileName();
-        File.Delete(file);
-        try
-        {
-            GameSetup.Boot(file, 7);
-            ToTitle();
-            Do("tap MusicButton", "tap SoundButton");
-            EngineHost.SendApplicationQuit();
-            GameSetup.Boot(file, 7);
-            ToTitle();
-        }
-        finally { File.Delete(file); }
+        QuitAndStartAgain(() => { ToTitle(); Do("tap MusicButton", "tap SoundButton"); }, ToTitle);
         Assert.Equal("musicOff", Sprite("MusicButton"));
         Assert.Equal("soundOff", Sprite("SoundButton"));
         Assert.Equal(0f, Music.volume);

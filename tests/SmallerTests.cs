@@ -1,9 +1,11 @@
+using System;
 using System.Linq;
 using Spine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 24-32: messenger, input, pause and restart, setters, Spine timelines, camera fit, typewriter.</summary>
+/// <summary>Jobs 24-33: messenger, input, pause and restart, pause and quit text, screen cut, setters, Spine timelines,
+/// camera fit, typewriter, decorations.</summary>
 public class SmallerTests : GameTest
 {
     static int Count(string line) { return EngineHost.LogLines.Count(l => l == line); }
@@ -209,5 +211,65 @@ public class SmallerTests : GameTest
         Assert.Equal("Good morning", Text("TextTest(Clone)/text"));
         Wait(0.1f);
         Assert.Equal("Good morning!", Text("TextTest(Clone)/text"));
+    }
+
+    [Fact]
+    public void ManualManagerShowsThePauseFlagAndOnTheNextStartTheStoredQuit()
+    {
+        QuitAndStartAgain(() =>
+        {
+            ToTitle();
+            Do("spawn ManualManager", "pause");
+            Assert.Equal("OnApplicationPause:True", Text("ManualManager(Clone)/PauseText"));
+            Do("resume");
+            Assert.Equal("OnApplicationPause:False", Text("ManualManager(Clone)/PauseText"));
+            Assert.Equal("", Text("ManualManager(Clone)/QuitText"));
+        }, () => { ToTitle(); Do("spawn ManualManager"); });
+        string quit = Text("ManualManager(Clone)/QuitText");
+        Assert.StartsWith("OnApplicationQuit:", quit);
+        Assert.True(DateTime.Now - DateTime.Parse(quit.Substring("OnApplicationQuit:".Length)) < TimeSpan.FromMinutes(1));
+    }
+
+    [Fact]
+    public void CutShotCapturesTheScreensQuartersAndSlidesThemApart()
+    {
+        ToTitle();
+        Do("spawn CutShot", "send CutShot(Clone) cutShot");       // captured at the end of the message's frame
+        for (int i = 0; i < 4; i++)
+        {
+            var texture = (Texture2D)Obj("CutShot(Clone)/Texture" + (i + 1)).GetComponent<GUITexture>().texture;
+            Assert.Equal(new Rect(540 * (i % 2), 960 * (i / 2), 540, 960), texture.readArea);   // 1080 x 1920
+            Assert.True(texture.applied);
+        }
+        Wait(3.2f);
+        for (int i = 0; i < 4; i++)
+        {
+            Vector3 position = Obj("CutShot(Clone)/Texture" + (i + 1)).transform.localPosition;
+            Assert.Equal(i % 2 == 0 ? -0.1f : 1.1f, position.x, 3);
+            Assert.Equal(i < 2 ? -0.1f : 1.1f, position.y, 3);
+        }
+    }
+
+    [Fact]
+    public void DecorationsTurnFadeReturnAndBlinkAsTimeRuns()
+    {
+        ToTitle();
+        Do("spawn LightShine", "spawn Eyee");
+        Transform mill = Obj("TitleScenes(Clone)/windMill").transform, light = Obj("TitleScenes(Clone)/light").transform;
+        Transform cloud = Obj("TitleScenes(Clone)/cloud1").transform;
+        tk2dSprite cloudSprite = cloud.GetComponent<tk2dSprite>(), shine = Obj("LightShine(Clone)").GetComponent<tk2dSprite>();
+        float millZ = mill.eulerAngles.z, lightZ = light.eulerAngles.z, shineAlpha = shine.color.a, cloudY = cloud.localPosition.y;
+        Assert.All(Obj("Eyee(Clone)").GetComponentsInChildren<tk2dSpriteAnimator>(), a => Assert.False(a.Playing));
+        Wait(1f);
+        Assert.Equal((millZ + 25) % 360, mill.eulerAngles.z, 2);   // 0.5 degrees a frame
+        Assert.Equal((lightZ + 15) % 360, light.eulerAngles.z, 2);
+        Assert.NotEqual(shineAlpha, shine.color.a);
+        Assert.Equal(new[] { "Blue", "Red", "Green" }, Obj("Eyee(Clone)").GetComponentsInChildren<tk2dSpriteAnimator>().Select(a => a.clipName));
+
+        Until(() => cloudSprite.color.a < 1);                       // past FadePos it fades
+        Assert.True(cloud.localPosition.x <= 1.2f);
+        Until(() => cloudSprite.color.a == 1);                      // then comes back at MaxPos
+        Assert.Equal(3.8f - 0.005f, cloud.localPosition.x, 3);
+        Assert.InRange(cloud.localPosition.y, cloudY - 0.5f, cloudY + 0.5f);
     }
 }
