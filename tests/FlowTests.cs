@@ -184,6 +184,12 @@ public class FlowTests : GameTest
         Wait(3f);
         Assert.True(Obj("OverScene(Clone)/letter/letter_S").renderer.enabled);
         Assert.True(Obj("OverScene(Clone)/NextButton").activeSelf);
+        Transform shine = Obj("OverScene(Clone)/Shine").transform;   // the S win's flash (job 33)
+        Assert.Equal(new Vector3(4, 4, 4), shine.Find("exploer").localScale);
+        bool bg1 = shine.Find("bg1").renderer.enabled;
+        Assert.NotEqual(bg1, shine.Find("bg2").renderer.enabled);
+        Wait(0.1f);
+        Assert.NotEqual(bg1, shine.Find("bg1").renderer.enabled);
         Do("tap MenuButton");
         Wait(1f);
         Assert.Equal("grade_S", Obj("LevelImg(Clone)/NewGradeSprite").GetComponent<tk2dSprite>().spriteName);
