@@ -244,7 +244,11 @@ public class BarBecue : MonoBehaviour {
 
             // Only child 0 of the row is checked, so child 0 must be the lowest skewer. This
             // relies on HandBack removing the grabbed skewer from the row.
-            if (line1.transform.GetChild(0).transform.GetChild(0).GetComponent<tk2dTextMesh>().text == currentnub.ToString())
+            if (line1.transform.childCount == 0)
+            {
+                fail_WrongNub();
+            }
+            else if (line1.transform.GetChild(0).transform.GetChild(0).GetComponent<tk2dTextMesh>().text == currentnub.ToString())
             {
                 handani(hand1, line1);
             }
@@ -274,7 +278,7 @@ public class BarBecue : MonoBehaviour {
             currentnub++; 
 
             // Reaching 16 means all fifteen skewers were taken in order.
-            if(currentnub == 16)
+            if(currentnub == 16 && !hasover)
             {
                 StartCoroutine(wingame());
             }
@@ -287,7 +291,11 @@ public class BarBecue : MonoBehaviour {
         {
             SoundManager.instance.PlayButtonSound();
 
-            if (line2.transform.GetChild(0).transform.GetChild(0).GetComponent<tk2dTextMesh>().text == currentnub.ToString())
+            if (line2.transform.childCount == 0)
+            {
+                fail_WrongNub();
+            }
+            else if (line2.transform.GetChild(0).transform.GetChild(0).GetComponent<tk2dTextMesh>().text == currentnub.ToString())
             {
                 handani(hand2, line2);
             }
@@ -314,7 +322,7 @@ public class BarBecue : MonoBehaviour {
 
             currentnub++;
 
-            if (currentnub == 16)
+            if (currentnub == 16 && !hasover)
             {
                 StartCoroutine(wingame());
             }
@@ -327,7 +335,11 @@ public class BarBecue : MonoBehaviour {
         {
             SoundManager.instance.PlayButtonSound();
 
-            if (line3.transform.GetChild(0).transform.GetChild(0).GetComponent<tk2dTextMesh>().text == currentnub.ToString())
+            if (line3.transform.childCount == 0)
+            {
+                fail_WrongNub();
+            }
+            else if (line3.transform.GetChild(0).transform.GetChild(0).GetComponent<tk2dTextMesh>().text == currentnub.ToString())
             {
                 handani(hand3, line3);
             }
@@ -354,7 +366,7 @@ public class BarBecue : MonoBehaviour {
 
             currentnub++;
 
-            if (currentnub == 16)
+            if (currentnub == 16 && !hasover)
             {
                 StartCoroutine(wingame());
             }

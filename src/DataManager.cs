@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Grades each level against seven thresholds per level and keeps scores, grades and unlock flags
@@ -45,15 +46,15 @@ public class DataManager : MonoBehaviour {
 
 		for(int i = 0; i< goal.Length; i++)
 		{
-			// float.Parse follows the device culture, so thresholds written with '.' decimals can
-			// throw on locales that use ','.
-			goal[i].Level_S = float.Parse(gameData[i].Level_S);
-			goal[i].Level_A = float.Parse(gameData[i].Level_A);
-			goal[i].Level_B = float.Parse(gameData[i].Level_B);
-			goal[i].Level_C = float.Parse(gameData[i].Level_C);
-			goal[i].Level_D = float.Parse(gameData[i].Level_D);
-			goal[i].Level_E = float.Parse(gameData[i].Level_E);
-			goal[i].Level_F = float.Parse(gameData[i].Level_F);
+			// The thresholds are written with '.' decimals, so they are read in the invariant culture
+			// whatever the device's locale.
+			goal[i].Level_S = float.Parse(gameData[i].Level_S, CultureInfo.InvariantCulture);
+			goal[i].Level_A = float.Parse(gameData[i].Level_A, CultureInfo.InvariantCulture);
+			goal[i].Level_B = float.Parse(gameData[i].Level_B, CultureInfo.InvariantCulture);
+			goal[i].Level_C = float.Parse(gameData[i].Level_C, CultureInfo.InvariantCulture);
+			goal[i].Level_D = float.Parse(gameData[i].Level_D, CultureInfo.InvariantCulture);
+			goal[i].Level_E = float.Parse(gameData[i].Level_E, CultureInfo.InvariantCulture);
+			goal[i].Level_F = float.Parse(gameData[i].Level_F, CultureInfo.InvariantCulture);
 
 			goal[i].UnlockRequest = gameData[i].UnlockRequest;
 

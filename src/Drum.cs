@@ -24,6 +24,7 @@ public class Drum : MonoBehaviour
     private Vector3 mousepos;
     private bool touchleft;
     private bool hastouch;
+    private bool hasstaged;
 
     void OnEnable()
     {
@@ -40,7 +41,11 @@ public class Drum : MonoBehaviour
 
     void GameStart()
     {
-        StartCoroutine(change_stage());
+        // Start begins the stages; the GameStart event after ready-go must not run a second set
+        // beside them.
+        if (hasstaged) return;
+        hasstaged = true;
+        StartCoroutine("change_stage");
     }
 
     void GameFinish()
@@ -299,6 +304,7 @@ public class Drum : MonoBehaviour
         {
             lockbutton = true;
             hasstart = false;
+            StopCoroutine("change_stage");
             print("你赢了");
             StartCoroutine(waitwin());
 
@@ -315,6 +321,7 @@ public class Drum : MonoBehaviour
         print("点多了");
         hasstart = false;
         lockbutton = true;
+        StopCoroutine("change_stage");
         failintroduce = "over hit";
         GameEventManager.TriggerGameOver();
     }

@@ -84,13 +84,13 @@ public class EasySDK : MonoBehaviour {
 
     }
 
-    void OnApplicationPause(){
-        if (isPause){
+    void OnApplicationPause(bool pauseStatus){
+        if (pauseStatus){
             UmengController.onPause();
         }else{
             UmengController.onResume(umengAppKey, UmengController.channel);
         }
-        isPause = !isPause;
+        isPause = pauseStatus;
     }
 
     void OnApplicationQuit(){

@@ -145,7 +145,7 @@ public class Grade : MonoBehaviour
         args.Add("oncomplete", "ZoomOut");
         args.Add("oncompletetarget", this.gameObject);
 
-        Vector3 newRota = new Vector3(transform.rotation.x, transform.rotation.y, transform.rotation.z + 1080);
+        Vector3 newRota = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + 1080);
         args.Add("rotation", newRota);
 
         iTween.RotateTo(this.gameObject, args);

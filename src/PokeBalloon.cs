@@ -208,6 +208,9 @@ public class PokeBalloon : MonoBehaviour
         // 点击气球button响应的动画协程
         public IEnumerator ClickBtnMethod(tk2dUIItem button)
         {
+            // Only a click on an open question counts: the first one closes it, and clicks while
+            // the digits flicker between questions are ignored.
+            if (!isTimeController) yield break;
             isTimeController = false;
             timeTextMesh.enabled = false;
             if (!isRun)

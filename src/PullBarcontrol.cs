@@ -106,7 +106,8 @@ public class PullBarcontrol : MonoBehaviour {
 	
 	/// <summary>
 	/// Reels advance at different rates: every 14, 11 and 8 physics steps, removing the front child
-	/// and adding one at the entry position.
+	/// and adding one at the entry position. The front child goes at once, so a stop in the same
+	/// frame finds the reel's four symbols at children 0 to 3.
 	/// </summary>
 	void FixedUpdate()
 	{
@@ -122,7 +123,7 @@ public class PullBarcontrol : MonoBehaviour {
 			makerate1 = 0;
 			if(spinopen1)
 			{
-				Destroy(	ScrollableArea_Vertical1.transform.GetChild(0).gameObject);
+				DestroyImmediate(	ScrollableArea_Vertical1.transform.GetChild(0).gameObject);
 				makepic1(1);
 			}
 			
@@ -135,7 +136,7 @@ public class PullBarcontrol : MonoBehaviour {
 			makerate2 = 0;
 			if(spinopen2)
 			{
-				Destroy(	ScrollableArea_Vertical2.transform.GetChild(0).gameObject);
+				DestroyImmediate(	ScrollableArea_Vertical2.transform.GetChild(0).gameObject);
 				makepic2(1);
 			}
 		}
@@ -147,7 +148,7 @@ public class PullBarcontrol : MonoBehaviour {
 			makerate3 = 0;
 			if(spinopen3)
 			{
-				Destroy(	ScrollableArea_Vertical3.transform.GetChild(0).gameObject);
+				DestroyImmediate(	ScrollableArea_Vertical3.transform.GetChild(0).gameObject);
 				makepic3(1);
 			}
 		}

@@ -190,8 +190,8 @@ public class SetClock : MonoBehaviour {
 			
 			pointer1.transform.RotateAround(rotatearound1.transform.position,new Vector3(0f,0f,1f),-30);
 			// eulerAngles.z lies in 0..360, so after 30 to 0 it reads about 0 or wraps near 360;
-			// the tolerance covers float drift just above zero.
-			if(pointer1.transform.eulerAngles.z<=10)
+			// the tolerance covers float drift on either side of zero.
+			if(pointer1.transform.eulerAngles.z<=10||pointer1.transform.eulerAngles.z>=350)
 			{
 				HassetAnimation(clock1,boy1);
 				hasset1=true;
@@ -211,7 +211,7 @@ public class SetClock : MonoBehaviour {
 		if(hasset2==false)
 		{
 			pointer2.transform.RotateAround(rotatearound2.transform.position,new Vector3(0f,0f,1f),-30);
-			if(pointer2.transform.eulerAngles.z<=20)
+			if(pointer2.transform.eulerAngles.z<=20||pointer2.transform.eulerAngles.z>=340)
 			{
 				HassetAnimation(clock2,boy2);
 
@@ -231,7 +231,7 @@ public class SetClock : MonoBehaviour {
 		if(hasset3==false)
 		{
 			pointer3.transform.RotateAround(rotatearound3.transform.position,new Vector3(0f,0f,1f),-30);
-			if(pointer3.transform.eulerAngles.z<=20)
+			if(pointer3.transform.eulerAngles.z<=20||pointer3.transform.eulerAngles.z>=340)
 			{
 				HassetAnimation(clock3,boy3);
 				hasset3=true;
@@ -266,7 +266,7 @@ public class SetClock : MonoBehaviour {
 	void wingame()
 	{
 		SetButton(false);
-		// Unlike waittoinit, time is passed here without the factor of 1000.
+		// The round's time in seconds, as waittoinit passes it and as the level table grades it.
 		Grade.Instance.ShowGrade(time);	
 		StartCoroutine(waitwin());
 		print("赢啦");
@@ -386,7 +386,7 @@ public class SetClock : MonoBehaviour {
         // reset.
         if (hasstart)
         {
-            Grade.Instance.ShowGrade(time*1000f);  
+            Grade.Instance.ShowGrade(time);  
             SetButton(false); 
             timetext.text = time.ToString("0.00");
             judgementtext.GetComponent<tk2dTextMesh>().text = time.ToString("0.00");

@@ -37,9 +37,8 @@ public class Soap : MonoBehaviour {
 	
 	void rotate(){
 		rotatePos.transform.position = soapPos;
-		// Uses an all-zero quaternion rather than Quaternion.identity.
-		rotatePos.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-		phone.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+		rotatePos.transform.rotation = Quaternion.identity;
+		phone.transform.rotation = Quaternion.identity;
 		rotateDirc = "left";
 		StartCoroutine(Rotate());
 	}

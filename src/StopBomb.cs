@@ -95,10 +95,14 @@ public class StopBomb : MonoBehaviour {
 		time = 0f;
 		totaltime = 0f;
 		shakerate = 0;
+		stage = 0;
 
 		// Integer Random.Range excludes the upper bound, so picks are 1–9. Each loop redraws until
 		// its pick is non-zero and differs from the earlier ones, so the four bombs are distinct
 		// children.
+		nub2 = 0;
+		nub3 = 0;
+		nub4 = 0;
 		nub1 = Random.Range(1, 10);
 		while(nub2 == 0 || nub2 == nub1){
 			nub2 = Random.Range(1, 10);

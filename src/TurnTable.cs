@@ -219,6 +219,7 @@ public class TurnTable : MonoBehaviour
 			// This band grants another spin: the wheel is reset to zero angle and kept open
 			// instead of being scaled away and destroyed.
 			pointer.transform.eulerAngles = new Vector3(0,0,0);
+			TitleSceneControl.isDialogOn = true;
 			turntableepanel.SetActive(true);
 			start.gameObject.SetActive(true);
 			boxeffect.GetComponent<tk2dSpriteAnimator>().Stop();

@@ -4,8 +4,8 @@ public class UmengManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// Starts true, so the first OnApplicationPause pauses. After that, calls alternate between
-	/// pause and resume, which relies on pause and resume events strictly alternating.
+	/// The state the last OnApplicationPause reported: each call reports pause or resume by the
+	/// status Unity sends, which is also sent not paused at startup.
 	/// </summary>
 	private bool isPause = true;  
 
@@ -15,14 +15,14 @@ public class UmengManager : MonoBehaviour {
 		Umeng.Analytics.onResume( Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId );
 	}
 
-	void OnApplicationPause() { 
-		if( isPause ) {
+	void OnApplicationPause(bool pauseStatus) { 
+		if( pauseStatus ) {
 			Umeng.Analytics.onPause();
 			
 		}else {
 			Umeng.Analytics.onResume( Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId );
 		}
-		isPause = !isPause;
+		isPause = pauseStatus;
 	}
 	//方法用于监听杀死进程
 	void OnApplicationQuit () {

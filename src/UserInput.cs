@@ -29,7 +29,9 @@ public class UserInput : MonoBehaviour
     void Update()
     {
         // The mouse path sets TouchingDown even while input is off; only the events are held back.
-        if (Input.GetMouseButtonDown(0))
+        // A touch also reaches it as a simulated mouse, so it runs only when no finger is down and
+        // the touch loop below takes taps on a touch screen.
+        if (Input.GetMouseButtonDown(0) && Input.touchCount == 0)
         {
             if (this.touchDown != null && AcceptUserInput)
             {
@@ -37,7 +39,7 @@ public class UserInput : MonoBehaviour
             }
             TouchingDown = true;
         }
-        if (Input.GetMouseButtonUp(0) )
+        if (Input.GetMouseButtonUp(0) && Input.touchCount == 0)
         {
             if (this.touchUp != null && AcceptUserInput )
             {

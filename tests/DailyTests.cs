@@ -157,8 +157,9 @@ public class DailyTests : GameTest
             Do("tap getgift");
             Wait(1);
             if (band.key != null) Assert.Equal(before + band.delta, Pref(band.key, band.key == "keys" ? 0 : 20));
-            // Another spin keeps the wheel open with its start button; every other prize closes it.
+            // Another spin keeps the wheel open with its start button, so Back stays with it; every other prize closes it.
             Assert.Equal(band.sprite == "g", Obj("TurnTablePrefab(Clone)") != null && Obj("start") != null);
+            Assert.Equal(band.sprite == "g", TitleSceneControl.isDialogOn);
         }
     }
 

@@ -203,6 +203,29 @@ public class FlowTests : GameTest
     }
 
     [Fact]
+    public void ABalloonCountsOnlyOnAnOpenQuestionAndOnlyOnce()
+    {
+        ToPicker();
+        StartFirstLevel();
+        PokeBalloon game = Obj("PokeBalloon(Clone)").GetComponent<PokeBalloon>();
+        Do("tap leftButton", "tap middleButton", "tap rightButton");   // the digits still flicker
+        Wait(1f);
+        Assert.False(game.isRun);
+        for (int q = 0; q < 5; q++)
+        {
+            Until(() => game.isTimeController);
+            string right = Balloon(true);
+            Do("tap " + right, "tap " + right);
+            Wait(0.5f);
+        }
+        Wait(2f);
+        Assert.Null(Obj("OverScene(Clone)"));              // five answers, each tapped twice
+        Answer(5);
+        Wait(2f);
+        Assert.NotNull(Obj("OverScene(Clone)"));
+    }
+
+    [Fact]
     public void AWrongBalloonLosesWithItsReasonAndLossesAreCounted()
     {
         ToPicker();

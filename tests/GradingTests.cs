@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,19 @@ public class GradingTests : GameTest
         Assert.Equal("E", Grade(0, 2300));
         Assert.Equal("F", Grade(0, 2301));
         Assert.Equal("<=", DataManager.Instance.Operator);
+
+        // A device whose locale writes decimals with a comma reads the table's 4.5 the same.
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            GameSetup.Boot(null, 7);
+            ToTitle();
+            // BarBecue: S 4.5, A 5 (s).
+            Assert.Equal("S", Grade(4, 4.5f));
+            Assert.Equal("A", Grade(4, 4.6f));
+        }
+        finally { CultureInfo.CurrentCulture = device; }
     }
 
     [Fact]

@@ -97,8 +97,11 @@ public class MiniGamesIITests : GameTest
         float sum = 0;
         for (int round = 0; round < 3; round++)
         {
+            Wait(1f);
             sum += SetClocks();
-            Wait(1.6f);
+            Wait(0.6f);
+            Assert.True(Obj("Grade(Clone)/prefect").renderer.enabled);   // each round's second, in seconds like S (3)
+            Wait(1f);
         }
         Assert.Equal(sum / 3, Won(9), 2);
     }
@@ -179,11 +182,15 @@ public class MiniGamesIITests : GameTest
 
     static readonly string[] DrumPoints = { "click -1 -1", "click 1 -1", "click 1 1", "click -1 1" };
 
-    /// <summary>Clicks round the four quarters until no hit is left: sides that do not alternate don't count.</summary>
-    static int Drum()
+    /// <summary>Clicks round the four quarters, each after the pause, until no hit is left: sides that do not alternate don't count.</summary>
+    static int Drum(float pause = 0)
     {
         int clicks = 0;
-        while (Text("hitnubtext") != "0" && clicks < 200) Do(DrumPoints[clicks++ % 4]);
+        while (Text("hitnubtext") != "0" && clicks < 200)
+        {
+            Wait(pause);
+            Do(DrumPoints[clicks++ % 4]);
+        }
         return clicks;
     }
 
@@ -194,9 +201,15 @@ public class MiniGamesIITests : GameTest
         Do("click -1 -1", "click -1 -1");
         Assert.Equal("23", Text("hitnubtext"));            // the same side twice counts once
         Assert.InRange(Drum(), 24, 100);
-        Until(() => Obj("OverScene(Clone)") != null);      // the clock runs on while the drum moves on
+        Wait(0.6f);
         float shown = Number("timetext");
+        Wait(2f);                                          // the drum would have moved on to its next stage by now
+        Assert.Equal(shown, Number("timetext"));           // the clock stopped at the win
         Assert.Equal(shown, Won(12), 2);
+        Do("tap RestartButton");
+        ThroughDemo();
+        Drum(0.1f);                                        // at a player's pace the drum turns through its four stages once
+        Until(() => Obj("OverScene(Clone)") != null);
     }
 
     [Fact]

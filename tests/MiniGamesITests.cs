@@ -155,6 +155,14 @@ public class MiniGamesITests : GameTest
         Play(4);
         Do("tap " + Row(1, true));
         Assert.Equal("选错喽！", Lost());
+        Func<int, bool> empty = r => Obj("BarBecue(Clone)/line" + r).transform.childCount == 0;
+        for (int n = 1; !Enumerable.Range(1, 3).Any(empty); n++)
+        {
+            Do("tap " + Row(n));
+            Wait(0.36f);
+        }
+        Do("tap button" + Enumerable.Range(1, 3).First(empty));   // a row whose five are all taken
+        Assert.Equal("选错喽！", Lost());
         Wait(8.1f);
         Assert.Equal("手太慢啦", Lost());
     }

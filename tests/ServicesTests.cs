@@ -135,14 +135,14 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void PauseAndResumeAlternateThenQuitIsSent()
+    public void PauseAndResumeFollowTheStatusThenQuitIsSent()
     {
         ToTitle();
         Clear();
-        Do("pause", "resume", "pause", "pause");
+        Do("resume", "pause", "resume");                   // Unity sends "not paused" once at startup too
         string[] pause = { "agent onPause", "onPause" };
         string[] resume = { "agent onResume YOUR_UMENG_APP_KEY null", "onResume YOUR_UMENG_APP_KEY YOUR_CHANNEL_ID" };
-        Assert.Equal(pause.Concat(resume).Concat(pause).Concat(resume), Events);
+        Assert.Equal(resume.Concat(pause).Concat(resume), Events);
         Clear();
         EngineHost.SendApplicationQuit();
         Assert.Equal(new[] { "agent onKillProcess", "onKillProcess" }, Events);

@@ -79,6 +79,14 @@ public class SmallerTests : GameTest
                 Assert.False(input.AcceptUserInput);
             }
         }
+        // On a touch screen a tap also arrives as a simulated mouse press and release: it counts once.
+        ups = 0;
+        EngineHost.AddTouch(new Touch(2, Vector2.zero, TouchPhase.Began));
+        Do("keydown Mouse0");
+        Assert.Equal(7, downs);
+        EngineHost.AddTouch(new Touch(2, Vector2.zero, TouchPhase.Ended));
+        Do("keyup Mouse0");
+        Assert.Equal(1, ups);
     }
 
     [Fact]

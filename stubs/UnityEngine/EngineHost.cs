@@ -432,6 +432,8 @@ namespace UnityEngine
             else if (!s_DestroyQueue.Contains(obj)) s_DestroyQueue.Add(obj);
         }
 
+        internal static void DestroyImmediate(Object obj) { if (!(obj is null)) DestroyNow(obj); }
+
         static void DestroyNow(Object obj)
         {
             if (obj.m_Destroyed) return;

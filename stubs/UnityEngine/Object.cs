@@ -66,6 +66,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t) { EngineHost.Destroy(obj, t); }
 
+        public static void DestroyImmediate(Object obj) { EngineHost.DestroyImmediate(obj); }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
