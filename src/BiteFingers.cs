@@ -209,7 +209,7 @@ public class BiteFingers : MonoBehaviour {
 				isRun = false;
 
 				// Stops the shake loop so it does not run against the drop move.
-				iTween.Pause( tooth.gameObject ) ;
+				iTween.Stop( tooth.gameObject ) ;
 
 				ToothMoveDown();
 

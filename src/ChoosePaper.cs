@@ -170,10 +170,11 @@ public class ChoosePaper : MonoBehaviour {
             Hashtable args = new Hashtable();
             args.Add("easeType", iTween.EaseType.linear);
             args.Add("time", 0.1f);
-            // DestroySelf deletes whatever obj holds when the tween ends; a later correct press
-            // inside 0.1 seconds replaces obj first.
+            // DestroySelf deletes this sheet when its own tween ends, even if a later correct press
+            // inside 0.1 seconds has replaced obj.
             args.Add("oncomplete", "DestroySelf");
             args.Add("oncompletetarget", this.gameObject);
+            args.Add("oncompleteparams", obj);
             args.Add("amount", new Vector3(0, -5, 0));
 
             iTween.MoveAdd(obj, args);
@@ -195,9 +196,9 @@ public class ChoosePaper : MonoBehaviour {
 
     }
 
-    private void DestroySelf()
+    private void DestroySelf(GameObject sheet)
     {
-        Destroy(obj);
+        Destroy(sheet);
     }
 
 

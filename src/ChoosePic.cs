@@ -193,6 +193,8 @@ public class ChoosePic : MonoBehaviour {
             // This stores "a"+index, not "a"+a[index], so the later match compares shuffle
             // positions, not sprite names.
             choosedpicname = "a" + nowpicindex;
+            // The first match is timed from this pick, as each later one is from the last match.
+            cliptime = 0f;
 
             // A random restart position makes the next frame begin on an unpredictable picture.
             nowpicindex = UnityEngine.Random.Range(0, 7);

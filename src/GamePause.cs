@@ -15,6 +15,10 @@ public class GamePause : MonoBehaviour {
 		GameEventManager.GameStart+=GameStart;
 		GameEventManager.GameOver+=GameOver;
 	}
+	void OnDestroy(){
+		GameEventManager.GameStart-=GameStart;
+		GameEventManager.GameOver-=GameOver;
+	}
 	
 	/// <summary>
 	/// A click toggles only between Runing and Pause; any other state is left unchanged.

@@ -30,9 +30,9 @@ public class Guide_BiteFingers : MonoBehaviour {
 			iTween.MoveAdd(UpTooth, new Vector3(0f, 1f * transform.localScale.y, 0f), 1.5f);
       
 			yield return new WaitForSeconds(1.7f);
-			// MoveAdd is relative, so adding the tooth's current world x also shifts it sideways;
-			// the reset at the top of the loop restores UpToothPos each cycle.
-			iTween.MoveAdd(UpTooth, new Vector3(UpTooth.transform.position.x, -2.5f * transform.localScale.y, 0f), 0.3f);
+			// MoveAdd is relative, so the snap moves straight down; the reset at the top of the loop
+			// restores UpToothPos each cycle.
+			iTween.MoveAdd(UpTooth, new Vector3(0f, -2.5f * transform.localScale.y, 0f), 0.3f);
 
 			Yuan.renderer.enabled = false;
 			iTween.ScaleTo(Hand, new Vector3(1, 1, 1), 0.3f);

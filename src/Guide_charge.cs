@@ -56,7 +56,7 @@ public class Guide_charge : MonoBehaviour {
             // 99.0%.
             if (chargePercent < 0.99f)
             {
-                chargePercent += Time.deltaTime;
+                chargePercent = Mathf.Clamp(chargePercent + Time.deltaTime, 0f, 0.99f);
                 nub.text = (chargePercent * 100).ToString("N1") + "%";
                 greenpic.GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0, 0, chargePercent, 1);
             }

@@ -310,8 +310,8 @@ public class SelectControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Drag handling: a press counts only when it lands between world y -1.6 and 3 and no dialog is
-	/// open, and the card follows the pointer on x only.
+	/// Drag handling: a press counts only when it lands between world y -1.6 and 3, no dialog is
+	/// open and the card has been made, and the card follows the pointer on x only.
 	/// </summary>
 	void Update()
 	{
@@ -321,7 +321,7 @@ public class SelectControl : MonoBehaviour
 			{
 				if(Camera.main.ScreenToWorldPoint(Input.mousePosition).y < 3f)
 				{
-					if(Input.GetMouseButtonDown(0) && !UnAccept)
+					if(Input.GetMouseButtonDown(0) && !UnAccept && CurrentImg != null)
 					{
 						isMouseDown = true ;
 						startPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);

@@ -18,6 +18,8 @@ public class SocialSdkController   {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("openShare", shareContent,shareTitle);
+		jo.Dispose ();
+		jc.Dispose ();
 	}
 
 	//直接分享

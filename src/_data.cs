@@ -234,7 +234,7 @@ public class _data : MonoBehaviour
             }
             else
             {
-                secondd = PlayerPrefs.GetInt("HealthSecond", 59) + 60 - DateTime.Now.Second - PlayerPrefs.GetInt("second", 0);
+                secondd = PlayerPrefs.GetInt("HealthSecond", 59) + 60 - DateTime.Now.Second + PlayerPrefs.GetInt("second", 0);
                 if (minutee < 9)
                 {
                     minutee--;

@@ -186,6 +186,7 @@ public class charge : MonoBehaviour {
 		lingtning1.transform.localScale = new Vector3(1f, 1f, 1f);
 		lingtning2.transform.localScale = new Vector3(1f, 1f, 1f);
 		charggenubtext.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		charggenubtext.gameObject.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 		
 	}
 	
