@@ -2,7 +2,7 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// Mini-games I (jobs 12 and 13): the Level/ prefabs of StopBomb, ChooseNub, AnswerPhone, BarBecue,
+/// The Level/ prefabs of StopBomb, ChooseNub, AnswerPhone, BarBecue,
 /// BiteFingers, BrushTeeth and ChoosePaper, and the Guide/ prefabs of their demo loops, with the
 /// children, indices and names the scripts read. Objects a script clones (clouds, hearts, skewers,
 /// sheets) are prefabs of their own, outside the level.

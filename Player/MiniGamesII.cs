@@ -2,7 +2,7 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// Mini-games II (jobs 12 and 13): the Level/ prefabs of ChoosePic, SetClock, StackCake, charge,
+/// The Level/ prefabs of ChoosePic, SetClock, StackCake, charge,
 /// Drum and GoldenFingers, and the Guide/ prefabs of their demo loops, with the children, indices
 /// and names the scripts read. Objects a script clones (cakes, the pencil) are prefabs of their own.
 /// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// Jobs 19 and 21: the music controllers and the share/feedback/billing demo, which no script
+/// The music controllers and the share/feedback/billing demo, which no script
 /// here opens; the Player reaches them with `spawn NAME`.
 /// </summary>
 public static partial class Prefabs

@@ -2,7 +2,7 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// The shop (job 11): ShopManager on the root, the shade `bg`, and the `shop` panel that holds the
+/// The shop: ShopManager on the root, the shade `bg`, and the `shop` panel that holds the
 /// counts, the close button, three tab buttons (child 0 the chosen look, child 1 the other) and
 /// three interfaces of three buy buttons each; buyGift1's child 0 shows it bought, child 1 its price.
 /// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// Jobs 24-33 and the guide loops that no level uses: scripts that nothing in the code opens,
+/// The smaller scripts and the guide loops that no level uses: scripts that nothing in the code opens,
 /// reached with `spawn NAME` (the guides as `spawn Guide/NAME`). The title's decorations and
 /// CameraController are in the title prefab and the scenes; Shine is in OverScene.
 /// </summary>

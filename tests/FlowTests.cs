@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-10: from the loading screen through the title, picker, a level and its result.</summary>
+/// <summary>From the loading screen through the title, picker, a level and its result.</summary>
 public class FlowTests : GameTest
 {
     static int Stamina { get { return PlayerPrefs.GetInt("manualvalue", 20); } }
@@ -184,7 +184,7 @@ public class FlowTests : GameTest
         Wait(3f);
         Assert.True(Obj("OverScene(Clone)/letter/letter_S").renderer.enabled);
         Assert.True(Obj("OverScene(Clone)/NextButton").activeSelf);
-        Transform shine = Obj("OverScene(Clone)/Shine").transform;   // the S win's flash (job 33)
+        Transform shine = Obj("OverScene(Clone)/Shine").transform;   // the S win's flash
         Assert.Equal(new Vector3(4, 4, 4), shine.Find("exploer").localScale);
         bool bg1 = shine.Find("bg1").renderer.enabled;
         Assert.NotEqual(bg1, shine.Find("bg2").renderer.enabled);

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 and 13 for ChoosePic, SetClock, StackCake, charge, Drum and GoldenFingers: each played
+/// ChoosePic, SetClock, StackCake, charge, Drum and GoldenFingers: each played
 /// from the picker through ready-go to a finish graded with the level table (checking the score
 /// rule it rests on), and to each fail reason, which the lose screen shows; and their demo loops.
 /// </summary>

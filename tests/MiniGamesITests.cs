@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 and 13 for StopBomb, ChooseNub, AnswerPhone, BarBecue, BiteFingers, BrushTeeth and
+/// StopBomb, ChooseNub, AnswerPhone, BarBecue, BiteFingers, BrushTeeth and
 /// ChoosePaper: each played from the picker through ready-go to a graded finish, at a chosen pace so
 /// the score formula and the per-answer grade can be checked, and to each fail reason it sets.
 /// </summary>

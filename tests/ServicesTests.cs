@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Umeng.AnalyticsService;
 
-/// <summary>Jobs 18-23: settings and sound, music controllers, analytics, share, leaderboard, prefixed prefs.</summary>
+/// <summary>Settings and sound, music controllers, analytics, share, leaderboard, prefixed prefs.</summary>
 public class ServicesTests : GameTest
 {
     static GameActivity Activity { get { return UnityPlayer.currentActivity; } }

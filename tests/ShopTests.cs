@@ -3,7 +3,7 @@ using Android;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 11 (the shop) and the purchase half of jobs 2, 4 and 5: gift and picker dialogs, unpaid and paid.</summary>
+/// <summary>The shop, and the purchases of the title's gifts and the picker's dialogs, unpaid and paid.</summary>
 public class ShopTests : GameTest
 {
     static int Keys { get { return PlayerPrefs.GetInt("keys", 0); } }

@@ -4,7 +4,7 @@ using Spine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 24-33: messenger, input, pause and restart, pause and quit text, screen cut, setters, Spine timelines,
+/// <summary>The smaller scripts: messenger, input, pause and restart, pause and quit text, screen cut, setters, Spine timelines,
 /// camera fit, typewriter, decorations.</summary>
 public class SmallerTests : GameTest
 {
