@@ -19,16 +19,16 @@ public static partial class Prefabs
         Dialogs();
         PokeBalloonLevel();
         RegisterShop();
-        RegisterMiniGamesI();
-        RegisterMiniGamesII();
+        RegisterLevels2To8();
+        RegisterLevels9To14();
         RegisterDaily();
         RegisterServices();
         RegisterSmallerScripts();
     }
 
     static partial void RegisterShop();
-    static partial void RegisterMiniGamesI();
-    static partial void RegisterMiniGamesII();
+    static partial void RegisterLevels2To8();
+    static partial void RegisterLevels9To14();
     static partial void RegisterDaily();
     static partial void RegisterServices();
     static partial void RegisterSmallerScripts();

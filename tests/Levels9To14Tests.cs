@@ -6,11 +6,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// ChoosePic, SetClock, StackCake, charge, Drum and GoldenFingers: each played
-/// from the picker through ready-go to a finish graded with the level table (checking the score
-/// rule it rests on), and to each fail reason, which the lose screen shows; and their demo loops.
+/// Levels 9 to 14 of the level table, ChoosePic, SetClock, StackCake, charge, Drum and
+/// GoldenFingers, each played from the picker through ready-go to a finish graded with the level
+/// table (checking the score rule it rests on), and to each fail reason, which the lose screen
+/// shows; and their demo loops.
 /// </summary>
-public class MiniGamesIITests : GameTest
+public class Levels9To14Tests : GameTest
 {
     /// <summary>The win screen with the grade the level table gives the score SaveScore kept.</summary>
     static float Won(int level)

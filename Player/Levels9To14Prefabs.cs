@@ -2,15 +2,15 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// The Level/ prefabs of ChoosePic, SetClock, StackCake, charge,
-/// Drum and GoldenFingers, and the Guide/ prefabs of their demo loops, with the children, indices
-/// and names the scripts read. Objects a script clones (cakes, the pencil) are prefabs of their own.
+/// Levels 9 to 14 of the level table: the Level/ prefabs of ChoosePic, SetClock, StackCake,
+/// charge, Drum and GoldenFingers, and the Guide/ prefabs of their demo loops, with the children,
+/// indices and names the scripts read. Objects a script clones (cakes, the pencil) are prefabs of their own.
 /// </summary>
 public static partial class Prefabs
 {
-    static partial void RegisterMiniGamesII() { MiniGamesII.Register(); }
+    static partial void RegisterLevels9To14() { Levels9To14.Register(); }
 
-    static class MiniGamesII
+    static class Levels9To14
     {
         public static void Register()
         {

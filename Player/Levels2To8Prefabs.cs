@@ -2,14 +2,14 @@ using UnityEngine;
 using static Build;
 
 /// <summary>
-/// The Level/ prefabs of StopBomb, ChooseNub, AnswerPhone, BarBecue,
-/// BiteFingers, BrushTeeth and ChoosePaper, and the Guide/ prefabs of their demo loops, with the
-/// children, indices and names the scripts read. Objects a script clones (clouds, hearts, skewers,
+/// Levels 2 to 8 of the level table: the Level/ prefabs of StopBomb, ChooseNub, AnswerPhone,
+/// BarBecue, BiteFingers, BrushTeeth and ChoosePaper, and the Guide/ prefabs of their demo loops,
+/// with the children, indices and names the scripts read. Objects a script clones (clouds, hearts, skewers,
 /// sheets) are prefabs of their own, outside the level.
 /// </summary>
 public static partial class Prefabs
 {
-    static partial void RegisterMiniGamesI()
+    static partial void RegisterLevels2To8()
     {
         Prefab("Level/StopBomb", StopBombLevel);
         Prefab("Level/ChooseNub", ChooseNubLevel);

@@ -4,11 +4,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// StopBomb, ChooseNub, AnswerPhone, BarBecue, BiteFingers, BrushTeeth and
-/// ChoosePaper: each played from the picker through ready-go to a graded finish, at a chosen pace so
-/// the score formula and the per-answer grade can be checked, and to each fail reason it sets.
+/// Levels 2 to 8 of the level table, StopBomb, ChooseNub, AnswerPhone, BarBecue, BiteFingers,
+/// BrushTeeth and ChoosePaper, each played from the picker through ready-go to a graded finish, at
+/// a chosen pace so the score formula and the per-answer grade can be checked, and to each fail
+/// reason it sets.
 /// </summary>
-public class MiniGamesITests : GameTest
+public class Levels2To8Tests : GameTest
 {
     /// <summary>The win screen's grade and the score SaveScore kept.</summary>
     static float Won(int level, string grade)
