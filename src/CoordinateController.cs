@@ -85,10 +85,7 @@ public static class CSColor
 		sprite.color = temp;
 	}
 	
-	/// <summary>
-	/// Sets the green channel despite the method name.
-	/// </summary>
-	public static void SetGreed(this tk2dSprite sprite,float g)
+	public static void SetGreen(this tk2dSprite sprite,float g)
 	{
 		Color temp = new Color(sprite.color.r, g, sprite.color.b, sprite.color.a);
 		sprite.color = temp;

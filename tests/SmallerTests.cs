@@ -149,7 +149,7 @@ public class SmallerTests : GameTest
         sprite.SetAlpha(0.9f);
         Assert.Equal(new Color(0.1f, 0.2f, 0.3f, 0.9f), sprite.color);
         sprite.SetRed(0.5f);
-        sprite.SetGreed(0.6f);
+        sprite.SetGreen(0.6f);
         Assert.Equal(new Color(0.5f, 0.6f, 0.3f, 0.9f), sprite.color);
         sprite.SetBlue(0.7f);
         Assert.Equal(new Color(0.5f, 0.6f, 0.7f, 0.9f), sprite.color);
