@@ -30,9 +30,9 @@ public class ChoosePic : MonoBehaviour {
     private int presscount;
 
     /// <summary>
-    /// a holds 1..7 in shuffled order; sprite names are "a" plus one of these values.
+    /// Holds 1..7 in shuffled order; sprite names are "a" plus one of these values.
     /// </summary>
-    private int[] a;
+    private int[] picorder;
     private int changgerate;
     private int ratecount;
     private int nowpicindex;
@@ -92,19 +92,19 @@ public class ChoosePic : MonoBehaviour {
         tips.text = "选择你喜欢的图片";
         changgerate = 50;
         ratecount = 0;
-        // Partial Fisher-Yates draw: each pass picks one remaining value from b and removes it, so
-        // a gets all seven with no duplicate.
-        a = new int[7];
-        List<int> b=new List<int>();
+        // Partial Fisher-Yates draw: each pass picks one remaining value from picsleft and removes
+        // it, so picorder gets all seven with no duplicate.
+        picorder = new int[7];
+        List<int> picsleft=new List<int>();
         for (int i = 1;i < 8; i++)
         {
-            b.Add(i);
+            picsleft.Add(i);
         }
-        for(int i=0;i<a.Length;i++)
+        for(int i=0;i<picorder.Length;i++)
         {
-            int index = Random.Range(0, (a.Length - i));
-            a[i] = b[index];
-            b.RemoveAt(index);
+            int index = Random.Range(0, (picorder.Length - i));
+            picorder[i] = picsleft[index];
+            picsleft.RemoveAt(index);
         }
     }
 
@@ -160,7 +160,7 @@ public class ChoosePic : MonoBehaviour {
 
                 // nowpicindex wraps at 7, so after the swap it already points past the sprite now
                 // on screen.
-                pic.GetComponent<tk2dSprite>().SetSprite("a" + a[nowpicindex]);
+                pic.GetComponent<tk2dSprite>().SetSprite("a" + picorder[nowpicindex]);
                 nowpicindex++;
                 if (nowpicindex > 6)
                 {
@@ -190,7 +190,7 @@ public class ChoosePic : MonoBehaviour {
             {
                 nowpicindex = 6;
             }
-            // This stores "a"+index, not "a"+a[index], so the later match compares shuffle
+            // This stores "a"+index, not "a"+picorder[index], so the later match compares shuffle
             // positions, not sprite names.
             choosedpicname = "a" + nowpicindex;
             // The first match is timed from this pick, as each later one is from the last match.

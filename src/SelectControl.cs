@@ -185,8 +185,8 @@ public class SelectControl : MonoBehaviour
 	void BuyManualValueClick ()
 	{
 		_data.maxhealth = PlayerPrefs.GetInt("maxhealth",20);
-		int a = PlayerPrefs.GetInt("manualvalue",20) ;
-		if(a >= _data.maxhealth)
+		int manualvalue = PlayerPrefs.GetInt("manualvalue",20) ;
+		if(manualvalue >= _data.maxhealth)
 		{
 			DialogManager.instance.ShowDialog(MoveType.buyMaxhealth , transform.position + new Vector3(0,0,-0.1f)) ;
 		}

@@ -16,12 +16,12 @@ public class TextTest : MonoBehaviour
 	IEnumerator TextEffect(string content)
 	{
 		this.text.text = string.Empty ;
-		for (int o = 0; o < content.Length; o ++) 
+		for (int i = 0; i < content.Length; i ++) 
 		{
-			text.text += content[o] ;
+			text.text += content[i] ;
 			yield return new WaitForSeconds(0.1f) ;
 			// Adds a line break after every 20th index, e.g. after characters 21, 41.
-			if(o > 0 && o % 20 == 0  )
+			if(i > 0 && i % 20 == 0  )
 			{
 				text.text += "\n" ;
 			}
