@@ -61,7 +61,7 @@ public class Grade : MonoBehaviour
 
     public void SetGrade(string score)
     {
-        gread.text = score.ToString();
+        gread.text = score;
         gread.Commit();
     }
 
@@ -145,8 +145,7 @@ public class Grade : MonoBehaviour
         args.Add("oncomplete", "ZoomOut");
         args.Add("oncompletetarget", this.gameObject);
 
-        Vector3 newRota = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + 1080);
-        args.Add("rotation", newRota);
+        args.Add("rotation", new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + 1080));
 
         iTween.RotateTo(this.gameObject, args);
     }
@@ -162,8 +161,7 @@ public class Grade : MonoBehaviour
         args.Add("oncomplete", "ZoomOut");
         args.Add("oncompletetarget", this.gameObject);
 
-        Vector3 newScale = new Vector3(transform.localScale.x * 1.5f, transform.localScale.y * 1.5f, transform.localScale.z);
-        args.Add("scale", newScale);
+        args.Add("scale", new Vector3(transform.localScale.x * 1.5f, transform.localScale.y * 1.5f, transform.localScale.z));
 
         iTween.ScaleTo(this.gameObject, args);
     }
@@ -179,8 +177,7 @@ public class Grade : MonoBehaviour
         args.Add("oncomplete", "ZoomOut");
         args.Add("oncompletetarget", this.gameObject);
 
-        Vector3 newPos = transform.position - new Vector3(6, 0, 0);
-        args.Add("position", newPos);
+        args.Add("position", transform.position - new Vector3(6, 0, 0));
         iTween.MoveTo(this.gameObject, args);
     }
 
@@ -194,8 +191,7 @@ public class Grade : MonoBehaviour
         args.Add("oncomplete", "ZoomOut");
         args.Add("oncompletetarget", this.gameObject);
 
-        Vector3 newScale = new Vector3(transform.localScale.x * 1.2f, transform.localScale.y * 1.2f, transform.localScale.z);
-        args.Add("scale", newScale);
+        args.Add("scale", new Vector3(transform.localScale.x * 1.2f, transform.localScale.y * 1.2f, transform.localScale.z));
         iTween.ScaleTo(this.gameObject, args);
     }
 
@@ -207,8 +203,7 @@ public class Grade : MonoBehaviour
         args.Add("oncomplete", "Init");
         args.Add("oncompletetarget", this.gameObject);
 
-        Vector3 newScale = new Vector3(0, 0, 0);
-        args.Add("scale", newScale);
+        args.Add("scale", new Vector3(0, 0, 0));
         iTween.ScaleTo(this.gameObject, args);
     }
 

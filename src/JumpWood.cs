@@ -52,8 +52,7 @@ public class JumpWood : MonoBehaviour {
 		args.Add("oncompletetarget",gameObject);
 		// Each jump rises by the height gap between wood20 and wood10, measured from where the boy
 		// is now, so a second jump climbs another level.
-		Vector3 position = boy.position + new Vector3(0f,wood20.position.y- wood10.position.y,0f);
-		args.Add("position",position);
+		args.Add("position",boy.position + new Vector3(0f,wood20.position.y- wood10.position.y,0f));
 		iTween.MoveTo(boy.gameObject,args);
 		yield return new WaitForSeconds(0.25f);
 		boy.GetComponent<tk2dSprite>().SetSprite(4);
@@ -88,8 +87,7 @@ public class JumpWood : MonoBehaviour {
 		args.Add("time",0.3f);
 		args.Add("oncomplete","GameOver");
 		args.Add("oncompletetarget",gameObject);
-		Vector3 position = boy.position + new Vector3(0f,wood20.position.y- wood10.position.y,0f);
-		args.Add("position",position);
+		args.Add("position",boy.position + new Vector3(0f,wood20.position.y- wood10.position.y,0f));
 		iTween.MoveTo(boy.gameObject,args);
 		yield return new WaitForSeconds(0.25f);
 		boy.GetComponent<tk2dSprite>().SetSprite(0);

@@ -77,9 +77,9 @@ public class PullBarcontrol : MonoBehaviour {
 
 		// A random start index gives each reel a different starting point in its sequence each
 		// time the dialog opens.
-		i1 = (int)Random.Range(0,10);
-		i2 = (int)Random.Range(0,10);
-		i3 = (int)Random.Range(0,10);
+		i1 = Random.Range(0,10);
+		i2 = Random.Range(0,10);
+		i3 = Random.Range(0,10);
 		
 		spinopen1 = false;
 		spinopen2 = false;

@@ -23,8 +23,7 @@ public class Ready_Go : MonoBehaviour
         ht.Add("oncomplete", "ChangeToGo");
         ht.Add("oncompletetarget", gameObject);
         // Only x changes; y and z keep the spawn values, so the spawn at x = 6 slides to 0.
-        Vector3 tempVector = new Vector3(0, transform.position.y, transform.position.z);
-        ht.Add("position", tempVector);
+        ht.Add("position", new Vector3(0, transform.position.y, transform.position.z));
         iTween.MoveTo(gameObject, ht);
     }
     void ChangeToGo()
@@ -39,8 +38,7 @@ public class Ready_Go : MonoBehaviour
         ht.Add("time", 0.7f);
         ht.Add("oncomplete", "DestorySelf");
         ht.Add("oncompletetarget", gameObject);
-        Vector3 tempVector = new Vector3(-6, transform.position.y, transform.position.z);
-        ht.Add("position", tempVector);
+        ht.Add("position", new Vector3(-6, transform.position.y, transform.position.z));
         iTween.MoveTo(gameObject, ht);
     }
     void DestorySelf()

@@ -97,7 +97,7 @@ public class _data : MonoBehaviour
             {
                 updatedayrewardinfo();
                 PlayerPrefs.SetInt("netday", Convert.ToInt32(time_day));
-                GameObject turnTablePre = Instantiate(Resources.Load("TurnTablePrefab") as GameObject) as GameObject;
+                Instantiate(Resources.Load("TurnTablePrefab") as GameObject);
             }
         }
     }
