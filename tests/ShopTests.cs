@@ -202,7 +202,7 @@ public class ShopTests : GameTest
         PickerDialog("BuyKeyButton", "buyKey_E");
         Assert.Equal("3", Text("Keys_NumText"));
         Assert.Contains("Pay 12 关卡选择 yaoshi x3 @4", Umeng.AnalyticsService.Events);
-        Assert.Equal(new[] { "YOUR_PAYCODE_9", "YOUR_PAYCODE_10", "YOUR_PAYCODE_9", "YOUR_PAYCODE_12", "YOUR_PAYCODE_10" },
+        Assert.Equal(new[] { EasySDK.paycode_9, EasySDK.paycode_10, EasySDK.paycode_9, EasySDK.paycode_12, EasySDK.paycode_10 },
             UnityPlayer.currentActivity.Orders);
     }
 }
